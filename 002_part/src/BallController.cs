@@ -131,7 +131,7 @@ public class BallController : MonoBehaviour {
 	}
 	void OnTriggerEnter2D(Collider2D collider){
 		if (collider.gameObject.tag == "Goals") {
-			if(collider.GetComponent<Goal>().goalType == Goal.GoalTypes.player)
+			if(collider.GetComponent<Goal>().goalType == Goal.GoalType.MyGoal)
 				gameManager.MyGoals++;
 			else
 				gameManager.HisGoals ++ ;

@@ -467,6 +467,7 @@ public class GameManager : MonoBehaviour {
     scoreText = GameObject.Find("Score").GetComponent<UILabel>();    
     ball = GameObject.Find ("Ball").GetComponent<BallController> ();        
     environment = GameObject.Find ("env");
+    ScreenSizeRatio ();
     
     Time.timeScale = 1.0f;
     

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Asset holding the list of skins.
+/// </summary>
+public class SkinsData : ScriptableObject {
+  public Skins[] skins;
+}

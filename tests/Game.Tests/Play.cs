@@ -1,0 +1,33 @@
+// Drives the game as the start does: the start's levels over the engine stand-in.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The engine and the game keep static state, so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+static class Play {
+  // Boots level 0 and runs on to the menu.
+  public static void Menu(string prefsFile = null) {
+    Levels.Start(prefsFile);
+    Host.Frames(2);
+  }
+
+  // A single-player match, a frame after its scripts started.
+  public static GameManager Match(string prefsFile = null) {
+    Menu(prefsFile);
+    Application.LoadLevel(2);
+    Host.Frames(2);
+    return GameManager.instance;
+  }
+
+  public static void Hold(KeyCode key, int frames) {
+    Host.Press(key);
+    Host.Frames(frames);
+    Host.Release(key);
+    Host.Frame();
+  }
+
+  public static GameObject Find(string name) { return GameObject.Find(name); }
+  public static string Text(string name) { return Find(name).GetComponent<UILabel>().text; }
+}
