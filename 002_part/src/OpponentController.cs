@@ -17,8 +17,8 @@ public class OpponentController : MonoBehaviour {
     Vector3 target = new Vector3(ball.transform.position.x, transform.position.y, transform.position.z);
     transform.position = Vector3.MoveTowards(transform.position, target, speed * Time.deltaTime);
     
-    // Within the same reach as the player's shot
-    if ((transform.position - ball.transform.position).sqrMagnitude < 0.2f) {
+    // Within the same reach as the player's shot, unless the ball already heads for that goal
+    if ((transform.position - ball.transform.position).sqrMagnitude < 0.2f && ball.rigidbody2D.velocity.x >= 0) {
       ball.AddForce(ShootPower);
     }
   }

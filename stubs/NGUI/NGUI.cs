@@ -48,7 +48,7 @@ public abstract class UITweener : MonoBehaviour {
     if (!playing) return;
     factor = Mathf.Clamp(factor + (Time.realtimeSinceStartup - lastTime) / duration * (forward ? 1 : -1), 0, 1);
     lastTime = Time.realtimeSinceStartup;
-    playing = factor > 0 && factor < 1;
+    playing = forward ? factor < 1 : factor > 0;
     Apply(factor);
   }
 

@@ -13,11 +13,11 @@ static class Play {
     Host.Frames(2);
   }
 
-  // A single-player match, a frame after its scripts started.
+  // A single-player match, once the footballers it spawns have started.
   public static GameManager Match(string prefsFile = null) {
     Menu(prefsFile);
     Application.LoadLevel(2);
-    Host.Frames(2);
+    Host.Frames(3);
     return GameManager.instance;
   }
 
