@@ -1,5 +1,6 @@
 // Drives the game as the start does: the start's levels over the engine stand-in.
-using System.Linq;
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -26,6 +27,19 @@ static class Play {
     Host.Frames(frames);
     Host.Release(key);
     Host.Frame();
+  }
+
+  // What the game and the stand-ins log while the action runs.
+  public static string Log(Action action) {
+    TextWriter console = Console.Out;
+    StringWriter log = new StringWriter();
+    Console.SetOut(log);
+    try {
+      action();
+    } finally {
+      Console.SetOut(console);
+    }
+    return log.ToString();
   }
 
   public static GameObject Find(string name) { return GameObject.Find(name); }
