@@ -36,7 +36,7 @@ public static class Program {
 
   static void Run(string command, string[] args) {
     switch (command) {
-    case "load": Application.LoadLevel(int.Parse(args[0])); Host.Frames(2); break;
+    case "load": Application.LoadLevel(int.Parse(args[0])); Step(); break;
     case "frames": Host.Frames(int.Parse(args[0])); break;
     case "hold":
       KeyCode[] keys = args.Take(args.Length - 1).Select(k => Enum.Parse<KeyCode>(k)).ToArray();
@@ -45,19 +45,26 @@ public static class Program {
       foreach (KeyCode k in keys) Host.Release(k);
       Host.Frame();
       break;
-    case "click": Levels.Click(args[0]); Host.Frame(); break;
-    case "gui": Host.ClickGUI(string.Join(" ", args)); Host.Frame(); break;
-    case "send": GameObject.Find(args[0]).SendMessage(args[1], Argument(args.Skip(2).ToArray())); Host.Frame(); break;
+    case "click": Levels.Click(args[0]); Step(); break;
+    case "gui": Host.ClickGUI(string.Join(" ", args)); Step(); break;
+    case "send": GameObject.Find(args[0]).SendMessage(args[1], Argument(args.Skip(2).ToArray())); Step(); break;
     case "peer":
       if (args[0] == "leave") GoogleGPGS.Instance().OtherParticipantLeaves();
       else GoogleGPGS.Instance().DeliverMessage(args.Select(byte.Parse).ToArray());
-      Host.Frame();
+      Step();
       break;
     case "client": GoogleGPGS.Instance().otherParticipantId = "p1"; break;
     case "pause": Host.Pause(true); break;
     case "quit": Host.Quit(); break;
     default: Console.WriteLine("unknown command: " + command); break;
     }
+  }
+
+  // A frame; a level that the command loads is opened, and its scripts and the footballers they spawn start.
+  static void Step() {
+    bool loading = Application.isLoadingLevel;
+    Host.Frame();
+    if (loading) Host.Frames(3);
   }
 
   static object Argument(string[] args) {
