@@ -89,6 +89,8 @@ public static class Program {
     Console.WriteLine("[level {0}] time scale {1} | coins {2}, won {3} | boosters: time {4}, super shot {5}, speed {6}, size {7} | {8}",
       Application.loadedLevel, Time.timeScale, user.Coins, user.GamesWon, user.TimeBoosters, user.SuperShotBoosters,
       user.SpeedBoosters, user.SizeBoosters, user.LanguageSelected);
+    GoogleRoom room = GoogleGPGS.Instance().GetCurrentRoom();
+    if (room != null) Console.WriteLine("  Google Play room {0}, {1}; messages sent: {2}", room.roomId, room.IsHost ? "host" : "client", GoogleGPGS.Instance().Sent.Count);
     foreach (GameObject go in Host.Objects.Where(o => o.activeInHierarchy)) {
       UILabel label = go.GetComponent<UILabel>();
       if (label != null && label.text != "") {
