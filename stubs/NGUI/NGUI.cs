@@ -29,7 +29,7 @@ public class UIButton : MonoBehaviour { }
 // Moves its factor from 0 to 1 (forward) or back over duration real seconds once played.
 public abstract class UITweener : MonoBehaviour {
   public float duration = 0.5f;
-  public float factor;
+  float factor;
   bool playing, forward = true;
   float lastTime;
 

@@ -73,7 +73,7 @@ namespace UnityEngine {
     public const int NeverSleep = -1;
   }
 
-  public enum KeyCode { None, Space, Escape, UpArrow, DownArrow, LeftArrow, RightArrow }
+  public enum KeyCode { Space, Escape, UpArrow, LeftArrow, RightArrow }
 
   // The keys the host holds down.
   public static class Input {

@@ -10,7 +10,7 @@ using System.Runtime.ExceptionServices;
 
 namespace UnityEngine {
   public static class Host {
-    public const float FrameTime = 1 / 60f;
+    const float FrameTime = 1 / 60f;
     // The builder of each level, as Unity loads a scene by its index.
     public static readonly Dictionary<int, Action> Levels = new Dictionary<int, Action>();
     public static bool HasQuit { get; private set; }

@@ -15,7 +15,6 @@ namespace UnityEngine {
     public static bool operator ==(Object a, Object b) { return Dead(a) || Dead(b) ? Dead(a) && Dead(b) : ReferenceEquals(a, b); }
     public static bool operator !=(Object a, Object b) { return !(a == b); }
     public static implicit operator bool(Object o) { return !Dead(o); }
-    public override string ToString() { return name; }
 
     public static void Destroy(Object o) { Host.doomed.Add(o); }
 

@@ -26,7 +26,6 @@ namespace UnityEngine {
 
   public class Collision2D {
     public GameObject gameObject;
-    public Collider2D collider;
   }
 
   public class Rigidbody2D : Component {
@@ -86,8 +85,8 @@ namespace UnityEngine {
             a.gameObject.SendMessage("OnTriggerEnter2D", b, SendMessageOptions.DontRequireReceiver);
             b.gameObject.SendMessage("OnTriggerEnter2D", a, SendMessageOptions.DontRequireReceiver);
           } else {
-            a.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D { gameObject = b.gameObject, collider = b }, SendMessageOptions.DontRequireReceiver);
-            b.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D { gameObject = a.gameObject, collider = a }, SendMessageOptions.DontRequireReceiver);
+            a.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D { gameObject = b.gameObject }, SendMessageOptions.DontRequireReceiver);
+            b.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D { gameObject = a.gameObject }, SendMessageOptions.DontRequireReceiver);
           }
         }
       }
