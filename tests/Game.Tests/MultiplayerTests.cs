@@ -43,6 +43,8 @@ public class MultiplayerTests {
     Assert.NotEmpty(Sent(NetworkEventType.BallPosition));
     Play.Hold(KeyCode.RightArrow, 10);
     Assert.NotEmpty(Sent(NetworkEventType.PlayerPosition));
+    Play.Hold(KeyCode.UpArrow, 1);
+    Assert.Equal((float)CharacterAnimation.Jump, System.BitConverter.ToSingle(Sent(NetworkEventType.PlayerAnimation).Single(), 1));
     for (int i = 0; i < 20; i++) {
       Peer(NetworkEventType.PlayerPosition, 1.5f - 0.05f * i, 0.3f, 0);
       Host.Frame();
