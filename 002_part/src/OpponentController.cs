@@ -7,6 +7,7 @@ public class OpponentController : MonoBehaviour {
   
   private Vector3 originalPosition;
   private BallController ball;
+  private bool kicked;                            // Once each time the ball comes within reach
   
   void Start() {
     originalPosition = transform.position;
@@ -18,8 +19,11 @@ public class OpponentController : MonoBehaviour {
     transform.position = Vector3.MoveTowards(transform.position, target, speed * Time.deltaTime);
     
     // Within the same reach as the player's shot, unless the ball already heads for that goal
-    if ((transform.position - ball.transform.position).sqrMagnitude < 0.2f && ball.rigidbody2D.velocity.x >= 0) {
+    if ((transform.position - ball.transform.position).sqrMagnitude >= 0.2f) {
+      kicked = false;
+    } else if (!kicked && ball.rigidbody2D.velocity.x >= 0) {
       ball.AddForce(ShootPower);
+      kicked = true;
     }
   }
   

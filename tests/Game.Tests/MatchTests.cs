@@ -93,6 +93,15 @@ public class MatchTests {
     Host.Frames(40);
     Assert.True(manager.ball.rigidbody2D.velocity.x < 0);
     Assert.True(manager.opponent.transform.position.x < 1.5f);
+    // Once the ball has left its reach, it is kicked as it comes back, and not again while it stays
+    Vector3 at = manager.opponent.transform.position;
+    float[] xs = { at.x - 1, at.x, at.x };
+    float[] kicked = { 0, 1, 0 };
+    for (int i = 0; i < xs.Length; i++) {
+      PlaceBall(manager, xs[i], at.y);
+      Host.Frame();
+      Assert.Equal(kicked[i] == 1, manager.ball.rigidbody2D.velocity.x < 0);
+    }
   }
 
   [Fact]
