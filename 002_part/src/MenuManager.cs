@@ -43,4 +43,13 @@ public class MenuManager : MonoBehaviour {
   void PlayMultiplayer() {
     GoogleGPGS.Instance().StartQuickGame(1, 1, 0);
   }
+  
+  // A match ends back in the menu, so the menu saves too, as GameManager does
+  void OnApplicationQuit() {
+    userData.user.SaveOnQuit();
+  }
+  
+  void OnApplicationPause() {
+    userData.user.SaveOnQuit();
+  }
 }

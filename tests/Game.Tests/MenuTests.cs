@@ -129,6 +129,15 @@ public class MenuTests {
     Assert.Equal(new[] { 120, 4, 2, 3 }, new[] { user.Coins, user.GamesWon, user.SpeedBoosters, user.TimeBoosters });
     Assert.Equal(User.Languages.Arabic, user.LanguageSelected);
     Assert.Equal(ArabicFixer.Fix("كرة الرأس"), Play.Text("Title"));
+    // The menu saves on pause and on quit too
+    user.Coins = 130;
+    Host.Pause(true);
+    Play.Menu(prefs);
+    Assert.Equal(130, Levels.userData.user.Coins);
+    Levels.userData.user.GamesWon = 5;
+    Host.Quit();
+    Play.Menu(prefs);
+    Assert.Equal(5, Levels.userData.user.GamesWon);
   }
 
   [Fact]
