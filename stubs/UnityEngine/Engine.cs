@@ -144,8 +144,10 @@ namespace UnityEngine {
 }
 
 namespace UnityEngine.SocialPlatforms {
-  // Unity's local social platform: authentication succeeds at once.
+  // Unity's local social platform: authentication succeeds, answered a second later.
   public class LocalUser {
-    public void Authenticate(Action<bool> callback) { callback(true); }
+    public void Authenticate(Action<bool> callback) {
+      Host.answers.Add(new KeyValuePair<float, Action>(Time.realtimeSinceStartup + 1, () => callback(true)));
+    }
   }
 }

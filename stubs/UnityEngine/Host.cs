@@ -19,6 +19,8 @@ namespace UnityEngine {
     internal static readonly List<Object> doomed = new List<Object>();
     internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), heldBefore = new HashSet<KeyCode>();
     internal static string guiClick;
+    // What a platform answers later: the real time it is due at, and the answer
+    internal static readonly List<KeyValuePair<float, Action>> answers = new List<KeyValuePair<float, Action>>();
     internal static int pendingLevel = -1, frameCount;
     internal static bool quiet;   // while a level or a clone is built, Awake waits
     static readonly Dictionary<Tuple<Type, string>, MethodInfo> methods = new Dictionary<Tuple<Type, string>, MethodInfo>();
@@ -72,6 +74,10 @@ namespace UnityEngine {
           if (Running(s) && !r.Step()) s.routines.Remove(r);
         }
       }
+      foreach (KeyValuePair<float, Action> due in answers.Where(a => a.Key <= Time.realtimeSinceStartup).ToArray()) {
+        answers.Remove(due);
+        due.Value();
+      }
       Physics2D.Step();
       Send(scripts, "OnGUI");
       guiClick = null;
@@ -101,6 +107,7 @@ namespace UnityEngine {
     public static void Clear() {
       objects.Clear();
       doomed.Clear();
+      answers.Clear();
       held.Clear();
       heldBefore.Clear();
       Levels.Clear();

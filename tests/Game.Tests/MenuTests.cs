@@ -155,11 +155,15 @@ public class MenuTests {
 
   [Fact]
   public void TheLeaderboardLogsInPostsTheStoresWinsAndShowsOnceLoggedIn() {
-    string boot = Play.Log(() => Play.Menu());
+    string prefs = Path.GetTempFileName();
+    Play.Menu(prefs);
+    Levels.userData.user.GamesWon = 3;
+    Host.Quit();
+    string boot = Play.Log(() => Play.Menu(prefs));
     Assert.Contains("GoogleGPGS: logged in", boot);
     Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
-    Levels.userData.user.GamesWon = 3;
-    Assert.Contains("score 3 submitted", Play.Log(() => Play.Find("GameCenterLeaderboard").SendMessage("OnUserConnectCallBack", true)));
+    // The platform answers the authentication a second later, with the menu up
+    Assert.Contains("score 3 submitted", Play.Log(() => Host.Frames(60)));
     Assert.Contains("score 4 submitted", Play.Log(() => Levels.userData.user.IncrementGamesWon()));
     Assert.Contains("all leaderboards shown: YOUR_LEADERBOARD_ID 4", Play.Log(() => Levels.Click("Leaderboard")));
     GoogleGPGS.Instance().Logout();
