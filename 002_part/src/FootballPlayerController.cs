@@ -386,7 +386,9 @@ public class FootballPlayerController : MonoBehaviour {
 	
 	public void PrepareToShoot()
 	{
-		holdToShootTime = 0;
+		//the charge starts again only when a new hold begins
+		if(!preparingToShoot)
+			holdToShootTime = 0;
 		preparingToShoot = true;
 	}
 	

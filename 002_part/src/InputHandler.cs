@@ -20,8 +20,8 @@ public class InputHandler : MonoBehaviour {
     if (Input.GetKeyDown (KeyCode.UpArrow) && OnJump != null) {
       OnJump ();
     }
-    // Raised once as the key goes down, since PrepareToShoot resets the charge
-    if (Input.GetKeyDown (KeyCode.Space) && OnShootHeld != null) {
+    // Raised each frame the key is held
+    if (Input.GetKey (KeyCode.Space) && OnShootHeld != null) {
       OnShootHeld ();
     }
     if (Input.GetKeyUp (KeyCode.Space) && OnShoot != null) {

@@ -27,11 +27,11 @@ public class MatchTests {
     Vector3 at = manager.player.transform.position;
     PlaceBall(manager, at.x + 0.3f, 0.15f);
     Host.Press(KeyCode.Space);
-    Host.Frames(30);
-    Assert.True(manager.hudManager.ShootButton.fillAmount > 0.2f);
+    Host.Frames(60);
+    Assert.True(manager.hudManager.ShootButton.fillAmount > 0.4f);
     Play.Hold(KeyCode.Space, 0);
     Assert.Equal(0, manager.hudManager.ShootButton.fillAmount);
-    Assert.True(manager.ball.rigidbody2D.velocity.x > 3);
+    Assert.True(manager.ball.rigidbody2D.velocity.x > 5);
     Host.Frames(50);
     Assert.Equal("1    :    0", Play.Text("Score"));
     Host.Frames(60);
