@@ -321,20 +321,20 @@ public class FootballPlayerController : MonoBehaviour {
 				// at or before the target time, or at the oldest one.
 				if (playerNetwork.stateBuffer[i].Timestamp <= interpolationTime || i == playerNetwork.stateCount - 1)
 				{
-					// The state one slot newer (<100ms) than the best playback state
-					networkState rhs = playerNetwork.stateBuffer[i];
 					// The best playback state (closest to 100 ms old (default time))
+					networkState rhs = playerNetwork.stateBuffer[i];
+					// The state one slot newer (<100ms) than the best playback state
 					networkState lhs = playerNetwork.stateBuffer[Mathf.Max(i - 1, 0)];
 					
 					// Use the time between the two slots to determine if interpolation is necessary
 					double length = lhs.Timestamp - rhs.Timestamp;
 					float t = 0.0F;
 					// As the time difference gets closer to 100 ms t gets closer to 1 in 
-					// which case rhs is only used
+					// which case lhs is only used
 					//Example:
 					// Time is 10.000, so sampleTime is 9.900 
-					// lhs.time is 9.910 rhs.time is 9.980 length is 0.07
-					// t is 9.900 - 9.910 / 0.07 = 0.14. So it uses 14% of rhs, 86% of lhs.
+					// rhs.time is 9.910 lhs.time is 9.980 length is 0.07
+					// t is 9.900 - 9.910 / 0.07 = 0.14. So it uses 14% of lhs, 86% of rhs.
 					if (length > 0.0001)
 					{
 						t = (float)((interpolationTime - rhs.Timestamp) / length);
@@ -342,8 +342,8 @@ public class FootballPlayerController : MonoBehaviour {
 						ChangeAnimationState(CharacterAnimation.Run, false);
 					}
 
-					// if t=0 => lhs is used directly
-					transform.position = Vector3.SmoothDamp(rhs.Position, lhs.Position, ref velocity, t);
+					// if t=0 => rhs is used directly
+					transform.position = Vector3.Lerp(rhs.Position, lhs.Position, t);
 					break;
 				}
 				else{

@@ -107,16 +107,19 @@ public class MultiplayerTests {
   }
 
   [Fact]
-  public void TheClientsBallPlaysTheTwoBufferedStatesAroundATenthOfASecondAgo() {
+  public void TheClientsBallAndTheHostsPlayerPlayTheTwoBufferedStatesAroundATenthOfASecondAgo() {
     Room(false);
     Peer(NetworkEventType.PlayerReady, 1);
     Levels.Click("Kickoff");
     Transform ball = GameManager.instance.ball.transform;
     Peer(NetworkEventType.BallPosition, 0, 0.15f, 0, 0, 0);
+    Peer(NetworkEventType.PlayerPosition, 0, 0.3f, 0);
     Host.Frames(15);
     Peer(NetworkEventType.BallPosition, 1, 0.15f, 0, 0, 0);
+    Peer(NetworkEventType.PlayerPosition, 1, 0.3f, 0);
     Host.Frame();
     Assert.Equal(0.67f, ball.position.x, 2);
+    Assert.Equal(0.67f, Synced().transform.position.x, 2);
   }
 
   [Fact]
