@@ -205,6 +205,8 @@ public class FootballPlayerController : MonoBehaviour {
 			{
 				superShot = true;
 				waitingForBall = false;
+				//plays it once, as the glide starts
+				PlaySuperShotEffect();
 			}
 		}
 		
@@ -222,8 +224,6 @@ public class FootballPlayerController : MonoBehaviour {
 			//moves the ball and the player to their new positions
 			Ball.transform.position = Vector3.MoveTowards(Ball.transform.position, ballPos, Time.deltaTime);
 			transform.position = Vector3.MoveTowards(transform.position, myPos, Time.deltaTime);
-			//plays it
-			PlaySuperShotEffect();
 		
 			//we check if the ball reach it's position so we can allow the proper supershot's effect
 			if((transform.position == myPos) && (Ball.transform.position == ballPos))

@@ -71,5 +71,9 @@ public class TweenAlpha : UITweener {
 }
 
 public static class NGUITools {
-  public static AudioSource PlaySound(AudioClip clip, float volume, bool loop) { return null; }
+  // Nothing is played: a clip is logged by name.
+  public static AudioSource PlaySound(AudioClip clip, float volume, bool loop) {
+    if (clip != null) Debug.Log("NGUITools: sound " + clip.name + " played");
+    return null;
+  }
 }

@@ -45,8 +45,10 @@ public class BoosterTests {
     Levels.Click("SuperShot");
     Assert.Equal("0", Count("SuperShot"));
     Assert.NotNull(Play.Find("PlayerFX"));
+    manager.player.SupershotSound = new AudioClip { name = "Supershot" };
     manager.ball.transform.position = manager.player.transform.position + new Vector3(0.3f, -0.15f, 0);
-    Host.Frames(70);
+    string log = Play.Log(() => Host.Frames(70));
+    Assert.Single(log.Split('\n'), line => line.Contains("sound Supershot played"));
     Assert.Equal(0.5f, Time.timeScale);
     Assert.Null(Play.Find("HUD"));
     Assert.False(Play.Find("Stadium").GetComponent<MeshRenderer>().enabled);
