@@ -12,6 +12,11 @@ public class GameCenterLeaderboard : MonoBehaviour
 		{
 			instance = this ;
 		}
+		else if(instance != this)
+		{
+			Destroy(gameObject);
+			return;
+		}
 		DontDestroyOnLoad(gameObject);
 	}
 	// Use this for initialization

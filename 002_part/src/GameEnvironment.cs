@@ -2,12 +2,20 @@ using UnityEngine;
 
 public class GameEnvironment : MonoBehaviour 
 {
+	static GameEnvironment instance;
+
 	public GameEnvironment()
 	{
 		
 	}
 	void Start ()
 	{
+		if(instance != null)
+		{
+			Destroy(gameObject);
+			return;
+		}
+		instance = this;
 		DontDestroyOnLoad(gameObject);
 	}
 	

@@ -14,6 +14,10 @@ public class GoogleNetworkManager : MonoBehaviour {
   public float sendRate = 10.0f;                  // Ball states a second from the host
   
   void Awake() {
+    if (Instance != null) {
+      Destroy(gameObject);
+      return;
+    }
     Instance = this;
     DontDestroyOnLoad(gameObject);
     GoogleGPGS.Instance().RoomConnected += OnRoomConnected;

@@ -59,7 +59,8 @@ namespace UnityEngine {
       Time.realtimeSinceStartup += FrameTime;
       MonoBehaviour[] scripts = Scripts().ToArray();
       foreach (MonoBehaviour s in scripts) {
-        if (Running(s) && !s.started) {
+        // An object destroyed in its Awake or OnEnable never starts.
+        if (Running(s) && !s.started && !doomed.Contains(s.gameObject)) {
           s.started = true;
           Call(s, "Start", null);
         }

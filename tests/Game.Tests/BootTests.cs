@@ -17,4 +17,18 @@ public class BootTests {
     Assert.NotNull(Play.Find("GoogleNetworkManager"));
     Assert.NotNull(Play.Find("GameEnvironment"));
   }
+
+  [Fact]
+  public void LoadingLevel0AgainKeepsOneOfEachBootObjectAndLogsInOnce() {
+    Play.Menu();
+    string log = Play.Log(() => {
+      Application.LoadLevel(0);
+      Host.Frames(3);
+    });
+    Assert.Equal(1, Application.loadedLevel);
+    foreach (string name in new[] { "GameEnvironment", "GameCenterLeaderboard", "AppleIAdAgent", "GoogleNetworkManager" }) {
+      Assert.Single(Host.Objects, o => o.name == name);
+    }
+    Assert.DoesNotContain("logged in", log);
+  }
 }
