@@ -14,7 +14,7 @@ public class GameOverWindow : MonoBehaviour {
   int FreeCoins = 10;  
   int PaidCoinsOnGoals = 10;
   /// <summary>
-  /// Never assigned, so a free draw adds 0 coins while still showing the icon.
+  /// Never assigned, so a free draw adds 0 coins and shows +0 by the icon.
   /// </summary>
   int FreeCoinsOnDraw;
   
@@ -60,6 +60,7 @@ public class GameOverWindow : MonoBehaviour {
         Cup.SetActive (false);
       } else if (Persistent.Instance.gameType == Persistent.GameType.Free) {
         gameManager.userData.user.Coins = gameManager.userData.user.Coins + FreeCoinsOnDraw;
+        CoinsLabel.text = "+" + FreeCoinsOnDraw.ToString ();
         CoinsIcon.SetActive (true);
         Cup.SetActive (false);
       }            

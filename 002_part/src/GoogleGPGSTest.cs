@@ -6,8 +6,13 @@ public class GoogleGPGSTest : MonoBehaviour
     public string achievementIdToBeUnlocked = "achievement_id_to_be_unlocked";
     public string achievementIdToBeIncremented = "achievement_id_to_be_incremented";
 
-    private float _buttonWidth = (Mathf.Min(Screen.height, Screen.width) - 40) / 3f;
+    private float _buttonWidth;
     private float _buttonHeight = 60;
+
+    private void Start()
+    {
+        _buttonWidth = (Mathf.Min(Screen.height, Screen.width) - 40) / 3f;
+    }
 
     private void OnGUI()
     {

@@ -16,8 +16,7 @@ public class LanguageLabel : MonoBehaviour {
 	void Start () {    
     // Needs an object named MenuManager in the scene, so this only works in the menu scene.
     menuManager = GameObject.Find ("MenuManager").GetComponent<MenuManager>();    
-    // Subscribes without ever unsubscribing, so the manager keeps this label alive through the
-    // event.
+    // Unsubscribed in OnDestroy, so the manager never calls a destroyed label.
     menuManager.LanguageChanged += new EventHandler (menuManager_LanguageChanged);
     
 		string text = menuManager.languageData.GetTextForID (TextID, menuManager.userData.user.LanguageSelected);
@@ -65,4 +64,10 @@ public class LanguageLabel : MonoBehaviour {
 	void Update () {
 		
 	}
+
+  void OnDestroy () {
+    if (menuManager != null) {
+      menuManager.LanguageChanged -= menuManager_LanguageChanged;
+    }
+  }
 }
