@@ -1,5 +1,5 @@
 // The start's level builders: what Unity's scenes 0 to 3 hold, built in code, and the assets Unity
-// would load (the user, the languages from 002_part/data, skins, fonts, blank textures and materials).
+// would load (the user, the languages from data/, skins, fonts, blank textures and materials).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,7 +21,7 @@ public static class Levels {
     buttons = new Dictionary<string, KeyValuePair<GameObject, string[]>>();
     userData = ScriptableObject.CreateInstance<UserData>();
     languageData = ScriptableObject.CreateInstance<LanguageData>();
-    languageData.languages = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "002_part", "data", "LanguageData.txt"))
+    languageData.languages = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "data", "LanguageData.txt"))
       .Select(line => line.Split('\t'))
       .Select(f => new Language { ID = int.Parse(f[0]), EnglishText = f[1], ArabicText = f[2],
         EnglishTexture = new Texture { name = f[0] + " English" }, ArabicTexture = new Texture { name = f[0] + " Arabic" } })
