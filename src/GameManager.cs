@@ -106,7 +106,7 @@ public class GameManager : MonoBehaviour {
       if (GoogleNetworkManager.Instance.localPlayer.IsHost) {
         // Notify the other player that the game is finished
         byte[] buffer = new byte[1];
-        buffer[0] = (byte) 10;
+        buffer[0] = (byte) NetworkEventType.GameFinished;
         GoogleNetworkManager.Instance.BrodcastReliableMessage(buffer);
         
         // Stop the game
@@ -163,7 +163,7 @@ public class GameManager : MonoBehaviour {
         if (GoogleNetworkManager.Instance.localPlayer.IsHost) {
           myGoals = value;
           byte[] buffer = new byte[1];
-          buffer[0] = (byte) 7;
+          buffer[0] = (byte) NetworkEventType.ScorePlayer;
           GoogleNetworkManager.Instance.BrodcastReliableMessage(buffer);
           UpdateScoreText();
         }
@@ -194,7 +194,7 @@ public class GameManager : MonoBehaviour {
           
           hisGoals = value;
           byte[] buffer = new byte[1];
-          buffer[0] = (byte) 6;
+          buffer[0] = (byte) NetworkEventType.ScoreOpponent;
           GoogleNetworkManager.Instance.BrodcastReliableMessage(buffer);
           UpdateScoreText();
         }
@@ -418,15 +418,13 @@ public class GameManager : MonoBehaviour {
     
     
     GameObject myPrefeb2 = Instantiate(aiPrefab, RightSpawnPoint.position, Quaternion.Euler(new Vector3(0.0f, 270.0f, 0.0f))) as GameObject;
-    OpponentController opponentController = myPrefeb2.GetComponent<OpponentController>();
-    
-    opponent = opponentController;
+    opponent = myPrefeb2.GetComponent<OpponentController>();
     
     hudManager.ShowPowerButton(userData);
   }
   
   private void ScreenSizeRatio() {
-    float screenRatio = (float) Screen.width / (float) Screen.height;
+    float screenRatio = (float) Screen.width / Screen.height;
     
     // Rounding to two decimals lets 16:9 (1.777…) match 1.78, 3:2 match 1.5 and 4:3 (1.333…) match
     // 1.33; any other ratio keeps the camera where it is.
