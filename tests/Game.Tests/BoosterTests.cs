@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The boosters and the time button's refill (J8).
+// The boosters and the time button's refill.
 public class BoosterTests {
   // A free match, the AI standing still, with this many of each booster.
   static GameManager Match(int boosters) {

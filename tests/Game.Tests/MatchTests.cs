@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The single-player match (J4, J5, J7, J17).
+// The single-player match.
 public class MatchTests {
   // A free match with the AI standing still.
   static GameManager Match() {

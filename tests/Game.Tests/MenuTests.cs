@@ -3,7 +3,7 @@ using ArabicSupport;
 using UnityEngine;
 using Xunit;
 
-// The menu, the languages, the game-over coins, the saved user and the leaderboard (J2, J3, J6, J10, J11).
+// The menu, the languages, the game-over coins, the saved user and the leaderboard.
 public class MenuTests {
   [Fact]
   public void ChoosingALanguageRefillsEveryLabelAtOnce() {

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The multiplayer match over the Google Play stand-in, in both roles (J9), and DataSerializer (J15).
+// The multiplayer match over the Google Play stand-in, in both roles, and DataSerializer.
 public class MultiplayerTests {
   // Connects a room from the menu's button; the other participant hosts unless this side does.
   static GoogleGPGS Room(bool host) {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// The Google Play test screen, the iAd agent, AppleIAd and CoinsPackageList (J12, J13, J14, J16).
+// The Google Play test screen, the iAd agent, AppleIAd and CoinsPackageList.
 public class PluginTests {
   static string Click(string text) {
     return Play.Log(() => {
